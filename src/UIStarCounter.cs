@@ -1,0 +1,57 @@
+using UnityEngine;
+using TMPro;
+
+public class UIStarCounter : MonoBehaviour {
+	public GameParameters gameParams;
+	public TextMeshProUGUI starField;
+	public AudioSource starAudio;
+
+	private int loop;
+	public int loopCount = 5;
+	public float loopTime = 0.2f;
+	public int[] loopStars;
+
+	public void UpdateUI()
+	{
+		starField.text = string.Format("{0}", gameParams.numberOfStars);
+	}
+
+	public void UpdateStars(int ammount)
+	{
+		loop = 0;
+		// Integer division. Example: 100 stars after a reward of 10 with five slots gives step 2,
+		// shown as 92, 94, 96, 98, 100.
+		int step = ammount / loopStars.Length;
+		for(int i = 0; i < loopStars.Length; i++)
+		{
+			loopStars[i] = gameParams.numberOfStars - ammount + (step)*(i + 1);
+		}
+		InvokeRepeating ("AnimateUpdate", 0, loopTime);
+
+	}
+
+	void AnimateUpdate()
+	{
+		if(loop >= loopCount)
+		{
+			CancelInvoke ("AnimateUpdate");
+			return;
+		}
+
+
+		starField.text = string.Format("{0}", loopStars [loop]);
+		starAudio.Play ();
+		loop++;
+
+	}
+
+	void Start() {
+		// The slot count is fixed here from loopCount.
+		loopStars = new int[loopCount];
+	}
+
+	// Update is called once per frame
+	void Update () {
+
+	}
+}
