@@ -120,15 +120,15 @@ public class GameSettings : MonoBehaviour {
 
 
 	/// <summary>
-	/// The value is stored as a float, so large tick or second counts lose precision when they
-	/// round-trip.
+	/// The value is stored as a string, so tick counts round-trip exactly; a missing or unreadable
+	/// value reads as 0.
 	/// </summary>
 	public static long lastRewardTime {
 		get {
-			return PlayerPrefs.HasKey ("lastRewardTime") ? (long)PlayerPrefs.GetFloat ("lastRewardTime") : 0; 
+			return long.TryParse (PlayerPrefs.GetString ("lastRewardTime"), out long time) ? time : 0; 
 		}
 		set {
-			PlayerPrefs.SetFloat ("lastRewardTime", (float)value);
+			PlayerPrefs.SetString ("lastRewardTime", value.ToString ());
 		}
 	}
 

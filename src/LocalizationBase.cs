@@ -22,7 +22,7 @@ public class LocalizationBase : MonoBehaviour
 	/// <summary>
 	/// The first access to Instance builds the manager and loads the language file.
 	/// </summary>
-	protected void Awake() 
+	protected virtual void Awake() 
 	{
 		// Get Current Language Index
 		int currentLangIndex = LocalizationManager.Instance.GetCurrentLanguageIndex();

@@ -16,6 +16,17 @@ public class UIStarCounter : MonoBehaviour {
 		starField.text = string.Format("{0}", gameParams.numberOfStars);
 	}
 
+	// Every reward panel's coins come here. A counter not yet started (no slots) just shows the total.
+	public void ResiveCoins(float coins)
+	{
+		int ammount = Mathf.RoundToInt (coins);
+		gameParams.numberOfStars += ammount;
+		gameParams.Save ();
+		if (ParseController.Instance != null)
+			ParseController.Instance.SaveStars ();
+		if (loopStars != null && loopStars.Length > 0) UpdateStars (ammount); else UpdateUI ();
+	}
+
 	public void UpdateStars(int ammount)
 	{
 		loop = 0;

@@ -2,7 +2,6 @@ using UnityEngine;
 using TMPro;
 using UnityEngine.Events;
 
-[System.Serializable] public class FloatEvent : UnityEvent<float> {}
 public class UIVideoGift : MonoBehaviour {
     public TextMeshProUGUI scoreField;
     public FloatEvent onResiveCoins;

@@ -1,0 +1,248 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Facebook.Unity;
+using Parse;
+using SpliteGameCharacter;
+using CharacterController = SpliteGameCharacter.CharacterController;
+
+// The start: boots the splash scene, which loads "Level", then plays one scripted session through the
+// game's own flow, doing the part of the engine's physics, rendering and player, and prints what happens.
+public static class Program
+{
+	static Level level;
+	static readonly HashSet<GameObject> seen = new HashSet<GameObject>();
+
+	public static void Main()
+	{
+		Console.WriteLine("Player prefs: " + PlayerPrefs.path);
+		SeedServer();
+		Level.Register();
+		SceneManager.LoadScene("Splash");
+		Step(1);
+		Say("Splash: logo " + UnityEngine.Object.FindObjectOfType<UIScale>().logo.texture.name + " for a display of " + Screen.dpi + " dpi");
+		Step(1.1f);
+		Say("Logo fading out: " + UnityEngine.Object.FindObjectOfType<Loader>().anim.IsPlaying("FadeOut"));
+		Step(3.1f);
+		level = Level.Current;
+		var p = level.gameParams;
+		Say("Level loaded: best score " + p.bestScore + " ft, " + p.numberOfStars + " stars, language " + PlayerPrefs.GetString("RegionName"));
+
+		Say("-- Facebook connect pop-up");
+		FB.Account = ("fb_100", "Alex");
+		Pop(level.gifts.ShowFbConnect);
+		StepUntil(() => level.socialDatabase.parseUser != null && Avatars.Instance.links.Length == 3 && level.friends.markers.Any(m => m.gameObject.activeSelf));
+		var user = level.socialDatabase.parseUser;
+		Say("Logged in as " + user.firstName + " (" + level.socialDatabase.parseUserID + "); cloud keeps " + user.stars + " stars, best " + user.score + " ft");
+		Say("Friends: " + string.Join(", ", level.socialDatabase.friendArray.Select(f => f.firstName + " " + f.score + " ft")) + "; avatars " + Avatars.Instance.avatarDictionary.Count);
+		foreach (var marker in level.friends.markers.Where(m => m.gameObject.activeSelf))
+			Say("  marker \"" + marker.textField.text + "\" at " + marker.transform.position.y + " ft, avatar " + (marker.avatarRenderer.sprite != null));
+		level.parse.PushMessageToGameCenter("Alex is climbing", new List<string> { Social.localUser.id });
+		Say("Push received and handed to the device: " + string.Join(", ", AndroidJavaObject.calls.Distinct()));
+
+		Say("-- Characters");
+		level.selector.Activate();
+		Step(1f);
+		Say("Carousel shows " + Current().name + " (open " + Current().open + ")");
+		level.selector.MoveRight();
+		Step(1f);
+		Say("Moved right: " + Current().name + " (open " + Current().open + ", price " + Current().price + ")");
+		level.selector.MoveLeft();
+		Step(1f);
+		Say("Moved left: " + Current().name + "; starting the game");
+		level.play.Invoke();
+		Step(1);
+		Say("Playing " + level.skins.currentCharacterId + ", controls bound: " + (level.character.gameObject.activeSelf) + ", helmet on: " + level.character.reviwe);
+
+		Say("-- Climb");
+		CharacterController.OnPlayerFirstPush += c => Say("First push: play starts");
+		CloudsManager.OnRainEnded += m => Say("Rain " + m.rainCount + " ended at " + (int)level.cam.transform.position.y + " ft");
+		FriendScoreUIManager.onFriendPass += m => Say("Passed a friend (" + m.friendPassd + " in this run)");
+		PlanetsManager.onCosmosReached += () => Say("Space reached: planets " + string.Join(", ", level.planets.planets.Select(pl => pl.planetNumber + " at " + pl.transform.position.y)));
+		bool space = false;
+		for (int i = 0; i < 140; i++)
+		{
+			Climb();
+			if (!space && level.cam.transform.position.y > p.cosmosStartPoint)
+			{
+				space = true;
+				level.planets.Reset(true);
+			}
+			if (i % 20 == 19) Say("Score " + (int)p.currentScore + " ft, camera at " + (int)level.cam.transform.position.y);
+		}
+
+		Say("-- Bumps");
+		Bump();
+		var helmet = UnityEngine.Object.FindObjectOfType<HelmetController>();
+		Say("Revive bump: helmet flying off " + (helmet != null && helmet.gameObject.activeSelf) + ", still climbing " + !level.character.isFolling);
+		Climb();
+		level.cameraFollow.onPlayerReviwe.AddListener(() => Say("Revive offered at " + (int)p.currentScore + " ft"));
+		Bump();
+		Say("Second bump: falling " + level.character.isFolling);
+		Step(1.2f);
+		level.character.transform.position += Vector3.down * 30;
+		level.cam.gameObject.SendMessage("OnTriggerEnter2D", level.character.GetComponent<Collider2D>());
+		Step(1);
+		Say("Revive declined");
+		level.declineRevive.Invoke();
+		Step(1);
+		Say("Died: best score " + (int)p.bestScore + " ft saved " + (int)GameSettings.bestScore + ", cloud " + (int)user.score + ", leaderboard " + UnityEngine.SocialPlatforms.LocalPlatform.scores.Select(s => s.value).DefaultIfEmpty().Max());
+
+		Say("-- Reward pop-ups");
+		Pop(() => level.gifts.ShowAchivments(level.achivmentsData.achivmentStars));
+		Pop(() => level.gifts.ShowVideoGift(25));
+		Pop(() => level.gifts.ShowGiftBox(40));
+		Pop(() => level.gifts.ShowBestScore(p.bestScore));
+		Pop(() => level.gifts.ShowCharUnlock(level.skins.characters[3]));
+		Say("  " + level.skins.characters[3].name + " open: " + level.skins.characters[3].open);
+		Pop(level.gifts.ShowRateUs);
+		Say("  opened " + Application.lastOpenedURL + ", rated " + p.isRated);
+		Pop(level.gifts.ShowLikeUs);
+		Say("  opened " + Application.lastOpenedURL + ", liked " + p.isLiked);
+		level.gifts.Deactivate();
+		level.watchVideo.WatchVideo();
+		Step(1);
+		Say("Watched a video for stars: " + p.numberOfStars + " stars, next in " + level.watchVideo.counterField.text);
+		Thread.Sleep(2000);
+		Step(1f);
+		Say("  counting down: " + level.watchVideo.counterField.text);
+
+		Say("-- Shop");
+		var buy = level.shop.buttons[0];
+		buy.GetComponent<Button>().onClick.Invoke();
+		Say("Buying no-ads: progress shown " + buy.progressGraphic.activeSelf);
+		Step(0.5f);
+		Say("Store answered: no-ads " + p.noAds + ", button back " + buy.buttonGraphic.activeSelf + ", item still offered " + (level.shop.noAdsItem != null));
+
+		Say("-- Second run");
+		level.retry.Invoke();
+		Step(1f);
+		Say("High-score marker at " + level.markers.highScoreMarker.transform.position.y + " ft");
+		Say("Carousel shows " + Current().name);
+		for (int i = 0; i < 2; i++)
+		{
+			level.selector.MoveLeft();
+			Step(1f);
+		}
+		Say("Buying " + Current().name + " for " + Current().price + " stars");
+		level.selector.BuyCurrentCharacter();
+		Step(1f);
+		Say("  open " + Current().open + ", " + p.numberOfStars + " stars left");
+		level.play.Invoke();
+		Step(1);
+		for (int i = 0; i < 10; i++) Climb();
+		Say("Climbing as " + level.skins.currentCharacterId + ": score " + (int)p.currentScore + " ft");
+		level.parse.SyncToCloud();
+		level.parse.SyncFromCloud();
+		Say("Synced with the cloud: " + user.stars + " stars, open characters " + user.openCharacters);
+
+		Say("-- Log out");
+		FB.LogOut();
+		level.parse.LoginUser(false);
+		StepUntil(() => p.bestScore > 0);
+		Say("Cleared: user " + (level.socialDatabase.parseUser == null ? "none" : "kept") + ", stars " + p.numberOfStars + ", best score from the leaderboard " + (int)p.bestScore + " ft");
+		level.gameManager.SavePrefs();
+		foreach (var e in Engine.exceptions) Say("Script error: " + e.Message);
+		Say("Session over; progress saved.");
+	}
+
+	static void SeedServer()
+	{
+		ParseServer.Config["PromoCharacter"] = "char_15";
+		var me = new SplitUserObject { facebookID = "fb_100", firstName = "Alex" };
+		foreach (var (name, score) in new[] { ("Bo", 30f), ("Cy", 80f), ("Di", 250f) })
+		{
+			var friend = new SplitUserObject { facebookID = "fb_" + name, firstName = name, score = score };
+			friend.SaveAsync().Wait();
+			me.friends.Add(friend);
+		}
+		me.SaveAsync().Wait();
+	}
+
+	static Character Current()
+	{
+		return level.skins.characters[level.selector.currentCaracterIndex];
+	}
+
+	// One tap, the step it makes, and its landing: the physics and rendering the engine would do.
+	static void Climb()
+	{
+		var p = level.gameParams;
+		int marks = level.markers.markers.Count(m => m.textField.text != null);
+		var before = level.markers.markers.Select(m => m.textField.text).ToArray();
+		bool hole = level.blackHoles.blackHole.gameObject.activeSelf, rain = level.clouds.rain.activeSelf;
+		Input.Tap();
+		Step(1);
+		var body = level.character.transform;
+		body.position += new Vector3(0, 2.5f, 0);
+		level.character.FootTouch(new Collision2D(new Vector2(body.position.x, body.position.y - 1f)));
+		Step(0.3f);
+		Visibility();
+		for (int i = 0; i < before.Length; i++)
+			if (before[i] != level.markers.markers[i].textField.text)
+				Say("Marker " + before[i] + " passed, moved up to " + level.markers.markers[i].textField.text);
+		foreach (var b in level.achivments.baloons)
+			if (b.gameObject.activeSelf && seen.Add(b.gameObject)) Say("Achievement balloon: " + b.textField.text.Replace("\n", " "));
+			else if (!b.gameObject.activeSelf) seen.Remove(b.gameObject);
+		if (hole != level.blackHoles.blackHole.gameObject.activeSelf)
+			Say("Black hole " + (hole ? "gone" : "shows at " + (int)level.blackHoles.blackHole.transform.position.y) + " (camera " + (int)level.cam.transform.position.y + ")");
+		if (rain != level.clouds.rain.activeSelf && !rain) Say("Rain starts at " + (int)level.cam.transform.position.y + " ft");
+	}
+
+	static void Bump()
+	{
+		var head = level.character.head.transform.position;
+		level.character.SetFolling(new Collision2D(new Vector2(head.x, head.y)));
+		Step(0.5f);
+	}
+
+	// What the renderer reports: markers, friends and planets that leave the camera's view.
+	static void Visibility()
+	{
+		float bottom = level.cam.transform.position.y - level.cam.orthographicSize;
+		var watched = level.markers.markers.Select(m => m.gameObject)
+			.Concat(level.friends.markers.Select(m => m.gameObject)).Concat(level.planets.planets.Select(m => m.gameObject));
+		foreach (var go in watched.ToList())
+			if (go.activeInHierarchy && go.transform.position.y < bottom - 1f) go.SendMessage("OnBecameInvisible");
+	}
+
+	static void Pop(Action show)
+	{
+		show();
+		Step(1);
+		var panel = level.gifts.GetComponentsInChildren<MonoBehaviour>().First(m => m.GetType().Name.StartsWith("UI"));
+		Say(panel.GetType().Name + ": \"" + panel.GetComponentInChildren<TMPro.TextMeshProUGUI>().text + "\"");
+		int stars = level.gameParams.numberOfStars;
+		level.gifts.button.onClick.Invoke();
+		Step(1);
+		Say("  pressed: stars " + stars + " -> " + level.gameParams.numberOfStars + " (saved " + GameSettings.numberOfStars + ")");
+	}
+
+	static void StepUntil(Func<bool> done, float seconds = 5f)
+	{
+		for (int i = 0; i < seconds * 60 && !done(); i++)
+		{
+			Step(1);
+			Thread.Sleep(1);
+		}
+	}
+
+	static void Step(int frames)
+	{
+		Engine.Step(frames);
+	}
+
+	static void Step(float seconds)
+	{
+		Engine.Step(Math.Max(1, (int)Math.Round(seconds * 60)));
+	}
+
+	static void Say(string line)
+	{
+		Console.WriteLine(line);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class Helpers
+{
+    public static bool InternetIsConnected
+    {
+        get { return Application.internetReachability != NetworkReachability.NotReachable; }
+    }
+}

@@ -1,0 +1,21 @@
+// Stand-in for UnityEngine.UI: buttons, text and raw images hold values; the host clicks with button.onClick.Invoke().
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+	public class Button : MonoBehaviour
+	{
+		[Serializable] public class ButtonClickedEvent : UnityEvent { }
+		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+		public bool interactable = true;
+	}
+
+	public class Text : MonoBehaviour { public string text; }
+
+	public class RawImage : MonoBehaviour
+	{
+		public Texture texture;
+		public void SetNativeSize() { }
+	}
+}
