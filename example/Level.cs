@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -420,5 +421,48 @@ public class Level
 	static AudioClip Sound(float seconds)
 	{
 		return AudioClip.Create("sound", (int)(seconds * 8000), 1, 8000, false);
+	}
+
+	// One tap, the step it makes and its landing: the part of the engine's physics and the player.
+	public void Climb(float height = 2.5f)
+	{
+		Input.Tap();
+		Engine.Step();
+		var body = character.transform;
+		body.position += Vector3.up * height;
+		character.FootTouch(new Collision2D(new Vector2(body.position.x, body.position.y - 1f)));
+		Step(0.3f);
+		Visibility();
+	}
+
+	// The head hits an obstacle.
+	public void Bump()
+	{
+		var head = character.head.transform.position;
+		character.SetFolling(new Collision2D(new Vector2(head.x, head.y)));
+		Step(0.5f);
+	}
+
+	// What the renderer reports: markers, friends and planets that leave the camera's view below.
+	public void Visibility()
+	{
+		float bottom = cam.transform.position.y - cam.orthographicSize;
+		foreach (var c in new Component[0].Concat(markers.markers).Concat(friends.markers).Concat(planets.planets).ToList())
+			if (c.gameObject.activeInHierarchy && c.transform.position.y < bottom - 1f) c.SendMessage("OnBecameInvisible");
+	}
+
+	public static void Step(float seconds)
+	{
+		Engine.Step(Math.Max(1, (int)Math.Round(seconds * 60)));
+	}
+
+	// Steps until done, giving the server's answers (on pool threads) time to come in.
+	public static void StepUntil(Func<bool> done, float seconds = 5f)
+	{
+		for (int i = 0; i < seconds * 60 && !done(); i++)
+		{
+			Engine.Step();
+			System.Threading.Thread.Sleep(1);
+		}
 	}
 }

@@ -76,12 +76,12 @@ public static class Program
 		}
 
 		Say("-- Bumps");
-		Bump();
+		level.Bump();
 		var helmet = UnityEngine.Object.FindObjectOfType<HelmetController>();
 		Say("Revive bump: helmet flying off " + (helmet != null && helmet.gameObject.activeSelf) + ", still climbing " + !level.character.isFolling);
 		Climb();
 		level.cameraFollow.onPlayerReviwe.AddListener(() => Say("Revive offered at " + (int)p.currentScore + " ft"));
-		Bump();
+		level.Bump();
 		Say("Second bump: falling " + level.character.isFolling);
 		Step(1.2f);
 		level.character.transform.position += Vector3.down * 30;
@@ -168,20 +168,12 @@ public static class Program
 		return level.skins.characters[level.selector.currentCaracterIndex];
 	}
 
-	// One tap, the step it makes, and its landing: the physics and rendering the engine would do.
+	// A step of the climb, and what it changed.
 	static void Climb()
 	{
-		var p = level.gameParams;
-		int marks = level.markers.markers.Count(m => m.textField.text != null);
 		var before = level.markers.markers.Select(m => m.textField.text).ToArray();
 		bool hole = level.blackHoles.blackHole.gameObject.activeSelf, rain = level.clouds.rain.activeSelf;
-		Input.Tap();
-		Step(1);
-		var body = level.character.transform;
-		body.position += new Vector3(0, 2.5f, 0);
-		level.character.FootTouch(new Collision2D(new Vector2(body.position.x, body.position.y - 1f)));
-		Step(0.3f);
-		Visibility();
+		level.Climb();
 		for (int i = 0; i < before.Length; i++)
 			if (before[i] != level.markers.markers[i].textField.text)
 				Say("Marker " + before[i] + " passed, moved up to " + level.markers.markers[i].textField.text);
@@ -191,23 +183,6 @@ public static class Program
 		if (hole != level.blackHoles.blackHole.gameObject.activeSelf)
 			Say("Black hole " + (hole ? "gone" : "shows at " + (int)level.blackHoles.blackHole.transform.position.y) + " (camera " + (int)level.cam.transform.position.y + ")");
 		if (rain != level.clouds.rain.activeSelf && !rain) Say("Rain starts at " + (int)level.cam.transform.position.y + " ft");
-	}
-
-	static void Bump()
-	{
-		var head = level.character.head.transform.position;
-		level.character.SetFolling(new Collision2D(new Vector2(head.x, head.y)));
-		Step(0.5f);
-	}
-
-	// What the renderer reports: markers, friends and planets that leave the camera's view.
-	static void Visibility()
-	{
-		float bottom = level.cam.transform.position.y - level.cam.orthographicSize;
-		var watched = level.markers.markers.Select(m => m.gameObject)
-			.Concat(level.friends.markers.Select(m => m.gameObject)).Concat(level.planets.planets.Select(m => m.gameObject));
-		foreach (var go in watched.ToList())
-			if (go.activeInHierarchy && go.transform.position.y < bottom - 1f) go.SendMessage("OnBecameInvisible");
 	}
 
 	static void Pop(Action show)
@@ -222,13 +197,9 @@ public static class Program
 		Say("  pressed: stars " + stars + " -> " + level.gameParams.numberOfStars + " (saved " + GameSettings.numberOfStars + ")");
 	}
 
-	static void StepUntil(Func<bool> done, float seconds = 5f)
+	static void StepUntil(Func<bool> done)
 	{
-		for (int i = 0; i < seconds * 60 && !done(); i++)
-		{
-			Step(1);
-			Thread.Sleep(1);
-		}
+		Level.StepUntil(done);
 	}
 
 	static void Step(int frames)
@@ -238,7 +209,7 @@ public static class Program
 
 	static void Step(float seconds)
 	{
-		Engine.Step(Math.Max(1, (int)Math.Round(seconds * 60)));
+		Level.Step(seconds);
 	}
 
 	static void Say(string line)
