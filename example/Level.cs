@@ -456,10 +456,10 @@ public class Level
 		Engine.Step(Math.Max(1, (int)Math.Round(seconds * 60)));
 	}
 
-	// Steps until done, giving the server's answers (on pool threads) time to come in.
-	public static void StepUntil(Func<bool> done, float seconds = 5f)
+	// Steps until done, giving the server's answers (on pool threads) up to that many seconds of real time.
+	public static void StepUntil(Func<bool> done, float seconds = 10f)
 	{
-		for (int i = 0; i < seconds * 60 && !done(); i++)
+		for (var clock = System.Diagnostics.Stopwatch.StartNew(); !done() && clock.Elapsed.TotalSeconds < seconds; )
 		{
 			Engine.Step();
 			System.Threading.Thread.Sleep(1);

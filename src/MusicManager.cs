@@ -9,7 +9,8 @@ public class MusicManager : MonoBehaviour {
 
     private void OnDestroy()
     {
-        Instance = null;
+        if (Instance == this)
+            Instance = null;
     }
     // Use this for initialization
     void Awake () {

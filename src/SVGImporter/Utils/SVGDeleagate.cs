@@ -16,7 +16,7 @@ namespace SVGImporter.Utils {
 			if(list == null  || list.Length<=0)return false;
 			for(int i = 0;i<list.Length;i++)
 			{
-				if(list[i] == compare){
+				if(list[i].Equals(compare)){
 					return true;
 				}
 			}
@@ -30,7 +30,7 @@ namespace SVGImporter.Utils {
 			if(list == null  || list.Length<=0)return false;
 			for(int i = 0;i<list.Length;i++)
 			{
-				if(list[i] == compare){
+				if(list[i].Equals(compare)){
 					return true;
 				}
 			}
