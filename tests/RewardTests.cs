@@ -77,6 +77,19 @@ public class RewardTests : SceneTest
 	}
 
 	[Fact]
+	public void AVideoGiftWithNoAdReadyFailsAndStaysUp()
+	{
+		LoadLevel();
+		Heyzap.HZIncentivizedAd.Show();
+		int failed = 0;
+		level.gifts.videoGift.onFailed.AddListener(() => failed++);
+		level.gifts.ShowVideoGift(25);
+		level.gifts.button.onClick.Invoke();
+		Assert.Equal((1, 0), (failed, level.gameParams.numberOfStars));
+		Assert.True(level.gifts.videoGift.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void AWatchedVideoCreditsStarsAndStartsAThirtyMinuteCooldownThatSurvivesARestart()
 	{
 		LoadLevel();

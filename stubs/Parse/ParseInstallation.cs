@@ -33,12 +33,10 @@ namespace Parse
 
     public class ParsePushNotificationEventArgs : EventArgs
     {
-        public IDictionary<string, object> Payload { get; }
         public string StringPayload { get; }
 
         internal ParsePushNotificationEventArgs(IDictionary<string, object> payload)
         {
-            Payload = payload;
             StringPayload = JsonSerializer.Serialize(payload);
         }
     }

@@ -122,15 +122,6 @@ namespace Parse
         }
     }
 
-    public static class ParseExtensions
-    {
-        public static Task<T> FetchAsync<T>(this T obj) where T : ParseObject
-        {
-            try { obj.Refresh(); return Task.FromResult(obj); }
-            catch (ParseException e) { return Task.FromException<T>(e); }
-        }
-    }
-
     // The field holds the related objects' ids as a list; the query reads the list as saved on the server.
     public class ParseRelation<T> where T : ParseObject
     {

@@ -22,11 +22,6 @@ namespace Parse
             return q;
         }
 
-        public ParseQuery<T> WhereEqualTo(string key, object value)
-        {
-            return With(q => q.filters.Add(d => d.TryGetValue(key, out var v) && ParseServer.Same(v, value)));
-        }
-
         public ParseQuery<T> WhereContainedIn<TIn>(string key, IEnumerable<TIn> values)
         {
             var list = values.Cast<object>().ToList();

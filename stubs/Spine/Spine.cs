@@ -44,16 +44,14 @@ namespace Spine
 
 	public class TrackEntry
 	{
-		public int TrackIndex { get; internal set; }
 		public string AnimationName { get; internal set; }
-		public bool Loop { get; internal set; }
 	}
 
 	public class AnimationState
 	{
 		readonly Dictionary<int, TrackEntry> tracks = new Dictionary<int, TrackEntry>();
 		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
-			=> tracks[trackIndex] = new TrackEntry { TrackIndex = trackIndex, AnimationName = animationName, Loop = loop };
+			=> tracks[trackIndex] = new TrackEntry { AnimationName = animationName };
 		public TrackEntry GetCurrent(int trackIndex) => tracks.TryGetValue(trackIndex, out var e) ? e : null;
 	}
 }

@@ -39,7 +39,6 @@ namespace UnityEngine
 		public bool playOnAwake = true;
 		public AudioMixerGroup outputAudioMixerGroup;
 		public void Play() { startTime = Time.time; }
-		public void Stop() { startTime = float.NegativeInfinity; }
 		public bool isPlaying => clip != null && Time.time - startTime < clip.length;
 		// The playback position in samples; 0 when not playing.
 		public int timeSamples => isPlaying ? Math.Min((int)((Time.time - startTime) * clip.frequency), clip.samples - 1) : 0;

@@ -178,7 +178,6 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random rng = new System.Random();
-		public static void InitState(int seed) => rng = new System.Random(seed);
 		// Max excluded.
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 	}

@@ -9,13 +9,10 @@ namespace UnityEngine
 
 	public class Object
 	{
-		static int lastId;
-		readonly int id = System.Threading.Interlocked.Increment(ref lastId);
 		string _name = "";
 		internal bool destroyed;
 		public HideFlags hideFlags;
 		public virtual string name { get => _name; set => _name = value; }
-		public int GetInstanceID() => id;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
 		// A destroyed object compares equal to null, as in Unity.
@@ -25,7 +22,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) => !Gone(o);
 
 		public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
-		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 		public static Object Instantiate(Object original) => Engine.Clone(original);
 		public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original);
 		public static void DontDestroyOnLoad(Object target)
@@ -126,8 +122,6 @@ namespace UnityEngine
 		// awoken: Awake ran; on: OnEnable ran without OnDisable since; started: Start ran.
 		internal bool awoken, on, started;
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
-		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.routine == routine);
 		// Stops the coroutines running the named iterator method.
 		public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.routine.GetType().Name.StartsWith("<" + methodName + ">"));
 		public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);

@@ -5,16 +5,13 @@ namespace UnityEngine
 {
 	public class Rigidbody2D : Component
 	{
-		Vector2 _velocity;
-		bool sleeping;
 		public bool isKinematic;
 		public float gravityScale = 1f;
 		// Every force handed to AddRelativeForce, in call order.
 		public readonly List<Vector2> relativeForces = new List<Vector2>();
-		public Vector2 velocity { get => _velocity; set { _velocity = value; sleeping = false; } }
-		public void AddRelativeForce(Vector2 force) { relativeForces.Add(force); sleeping = false; }
-		public void Sleep() { sleeping = true; _velocity = Vector2.zero; }
-		public bool IsSleeping() => sleeping;
+		public Vector2 velocity;
+		public void AddRelativeForce(Vector2 force) => relativeForces.Add(force);
+		public void Sleep() => velocity = Vector2.zero;
 	}
 
 	public class SpringJoint2D : Behaviour

@@ -34,8 +34,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SocialPlatforms
 {
-	public interface IUserProfile { string userName { get; } string id { get; } }
-	public interface ILocalUser : IUserProfile { void Authenticate(Action<bool> callback); bool authenticated { get; } }
+	public interface ILocalUser { string id { get; } void Authenticate(Action<bool> callback); bool authenticated { get; } }
 	public interface IScore { string leaderboardID { get; } string userID { get; } long value { get; } }
 
 	// What the stand-in platform holds, for hosts and tests.
@@ -65,7 +64,6 @@ namespace UnityEngine.SocialPlatforms
 
 		internal class LocalUser : ILocalUser
 		{
-			public string userName => "Local Player";
 			public string id => authenticated ? LocalUserID : "0";
 			public bool authenticated { get; private set; }
 			public void Authenticate(Action<bool> callback) { authenticated = true; callback?.Invoke(true); }
