@@ -93,7 +93,9 @@ public static class Program
 		Say("Died: best score " + (int)p.bestScore + " ft saved " + (int)GameSettings.bestScore + ", cloud " + (int)user.score + ", leaderboard " + UnityEngine.SocialPlatforms.LocalPlatform.scores.Select(s => s.value).DefaultIfEmpty().Max());
 
 		Say("-- Reward pop-ups");
-		Pop(() => level.gifts.ShowAchivments(level.achivmentsData.achivmentStars));
+		var d = level.achivmentsData;
+		int reached = new[] { d.feets, d.water, d.friends, d.cosmos }.Where(g => g.achived).Sum(g => g.numberOfStars);
+		Pop(() => level.gifts.ShowAchivments(reached));
 		Pop(() => level.gifts.ShowVideoGift(25));
 		Pop(() => level.gifts.ShowGiftBox(40));
 		Pop(() => level.gifts.ShowBestScore(p.bestScore));
