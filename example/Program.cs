@@ -23,11 +23,11 @@ public static class Program
 		SeedServer();
 		Level.Register();
 		SceneManager.LoadScene("Splash");
-		Step(1);
+		Engine.Step();
 		Say("Splash: logo " + UnityEngine.Object.FindObjectOfType<UIScale>().logo.texture.name + " for a display of " + Screen.dpi + " dpi");
-		Step(1.1f);
+		Level.Step(1.1f);
 		Say("Logo fading out: " + UnityEngine.Object.FindObjectOfType<Loader>().anim.IsPlaying("FadeOut"));
-		Step(3.1f);
+		Level.Step(3.1f);
 		level = Level.Current;
 		var p = level.gameParams;
 		Say("Level loaded: best score " + p.bestScore + " ft, " + p.numberOfStars + " stars, language " + PlayerPrefs.GetString("RegionName"));
@@ -35,7 +35,7 @@ public static class Program
 		Say("-- Facebook connect pop-up");
 		FB.Account = ("fb_100", "Alex");
 		Pop(level.gifts.ShowFbConnect);
-		StepUntil(() => level.socialDatabase.parseUser != null && Avatars.Instance.links.Length == 3 && level.friends.markers.Any(m => m.gameObject.activeSelf));
+		Level.StepUntil(() => level.socialDatabase.parseUser != null && Avatars.Instance.links.Length == 3 && level.friends.markers.Any(m => m.gameObject.activeSelf));
 		var user = level.socialDatabase.parseUser;
 		Say("Logged in as " + user.firstName + " (" + level.socialDatabase.parseUserID + "); cloud keeps " + user.stars + " stars, best " + user.score + " ft");
 		Say("Friends: " + string.Join(", ", level.socialDatabase.friendArray.Select(f => f.firstName + " " + f.score + " ft")) + "; avatars " + Avatars.Instance.avatarDictionary.Count);
@@ -46,16 +46,16 @@ public static class Program
 
 		Say("-- Characters");
 		level.selector.Activate();
-		Step(1f);
+		Level.Step(1f);
 		Say("Carousel shows " + Current().name + " (open " + Current().open + ")");
 		level.selector.MoveRight();
-		Step(1f);
+		Level.Step(1f);
 		Say("Moved right: " + Current().name + " (open " + Current().open + ", price " + Current().price + ")");
 		level.selector.MoveLeft();
-		Step(1f);
+		Level.Step(1f);
 		Say("Moved left: " + Current().name + "; starting the game");
 		level.play.Invoke();
-		Step(1);
+		Engine.Step();
 		Say("Playing " + level.skins.currentCharacterId + ", controls bound: " + (level.character.gameObject.activeSelf) + ", helmet on: " + level.character.reviwe);
 
 		Say("-- Climb");
@@ -83,13 +83,13 @@ public static class Program
 		level.cameraFollow.onPlayerReviwe.AddListener(() => Say("Revive offered at " + (int)p.currentScore + " ft"));
 		level.Bump();
 		Say("Second bump: falling " + level.character.isFolling);
-		Step(1.2f);
+		Level.Step(1.2f);
 		level.character.transform.position += Vector3.down * 30;
 		level.cam.gameObject.SendMessage("OnTriggerEnter2D", level.character.GetComponent<Collider2D>());
-		Step(1);
+		Engine.Step();
 		Say("Revive declined");
 		level.declineRevive.Invoke();
-		Step(1);
+		Engine.Step();
 		Say("Died: best score " + (int)p.bestScore + " ft saved " + (int)GameSettings.bestScore + ", cloud " + (int)user.score + ", leaderboard " + UnityEngine.SocialPlatforms.LocalPlatform.scores.Select(s => s.value).DefaultIfEmpty().Max());
 
 		Say("-- Reward pop-ups");
@@ -107,35 +107,35 @@ public static class Program
 		Say("  opened " + Application.lastOpenedURL + ", liked " + p.isLiked);
 		level.gifts.Deactivate();
 		level.watchVideo.WatchVideo();
-		Step(1);
+		Engine.Step();
 		Say("Watched a video for stars: " + p.numberOfStars + " stars, next in " + level.watchVideo.counterField.text);
 		Thread.Sleep(2000);
-		Step(1f);
+		Level.Step(1f);
 		Say("  counting down: " + level.watchVideo.counterField.text);
 
 		Say("-- Shop");
 		var buy = level.shop.buttons[0];
 		buy.GetComponent<Button>().onClick.Invoke();
 		Say("Buying no-ads: progress shown " + buy.progressGraphic.activeSelf);
-		Step(0.5f);
+		Level.Step(0.5f);
 		Say("Store answered: no-ads " + p.noAds + ", button back " + buy.buttonGraphic.activeSelf + ", item still offered " + (level.shop.noAdsItem != null));
 
 		Say("-- Second run");
 		level.retry.Invoke();
-		Step(1f);
+		Level.Step(1f);
 		Say("High-score marker at " + level.markers.highScoreMarker.transform.position.y + " ft");
 		Say("Carousel shows " + Current().name);
 		for (int i = 0; i < 2; i++)
 		{
 			level.selector.MoveLeft();
-			Step(1f);
+			Level.Step(1f);
 		}
 		Say("Buying " + Current().name + " for " + Current().price + " stars");
 		level.selector.BuyCurrentCharacter();
-		Step(1f);
+		Level.Step(1f);
 		Say("  open " + Current().open + ", " + p.numberOfStars + " stars left");
 		level.play.Invoke();
-		Step(1);
+		Engine.Step();
 		for (int i = 0; i < 10; i++) Climb();
 		Say("Climbing as " + level.skins.currentCharacterId + ": score " + (int)p.currentScore + " ft");
 		level.parse.SyncToCloud();
@@ -145,7 +145,7 @@ public static class Program
 		Say("-- Log out");
 		FB.LogOut();
 		level.parse.LoginUser(false);
-		StepUntil(() => p.bestScore > 0);
+		Level.StepUntil(() => p.bestScore > 0);
 		Say("Cleared: user " + (level.socialDatabase.parseUser == null ? "none" : "kept") + ", stars " + p.numberOfStars + ", best score from the leaderboard " + (int)p.bestScore + " ft");
 		level.gameManager.SavePrefs();
 		foreach (var e in Engine.exceptions) Say("Script error: " + e.Message);
@@ -190,28 +190,13 @@ public static class Program
 	static void Pop(Action show)
 	{
 		show();
-		Step(1);
+		Engine.Step();
 		var panel = level.gifts.GetComponentsInChildren<MonoBehaviour>().First(m => m.GetType().Name.StartsWith("UI"));
 		Say(panel.GetType().Name + ": \"" + panel.GetComponentInChildren<TMPro.TextMeshProUGUI>().text + "\"");
 		int stars = level.gameParams.numberOfStars;
 		level.gifts.button.onClick.Invoke();
-		Step(1);
+		Engine.Step();
 		Say("  pressed: stars " + stars + " -> " + level.gameParams.numberOfStars + " (saved " + GameSettings.numberOfStars + ")");
-	}
-
-	static void StepUntil(Func<bool> done)
-	{
-		Level.StepUntil(done);
-	}
-
-	static void Step(int frames)
-	{
-		Engine.Step(frames);
-	}
-
-	static void Step(float seconds)
-	{
-		Level.Step(seconds);
 	}
 
 	static void Say(string line)
