@@ -63,15 +63,9 @@ public static class Program
 		CloudsManager.OnRainEnded += m => Say("Rain " + m.rainCount + " ended at " + (int)level.cam.transform.position.y + " ft");
 		FriendScoreUIManager.onFriendPass += m => Say("Passed a friend (" + m.friendPassd + " in this run)");
 		PlanetsManager.onCosmosReached += () => Say("Space reached: planets " + string.Join(", ", level.planets.planets.Select(pl => pl.planetNumber + " at " + pl.transform.position.y)));
-		bool space = false;
 		for (int i = 0; i < 140; i++)
 		{
 			Climb();
-			if (!space && level.cam.transform.position.y > p.cosmosStartPoint)
-			{
-				space = true;
-				level.planets.Reset(true);
-			}
 			if (i % 20 == 19) Say("Score " + (int)p.currentScore + " ft, camera at " + (int)level.cam.transform.position.y);
 		}
 
@@ -97,7 +91,7 @@ public static class Program
 		int reached = new[] { d.feets, d.water, d.friends, d.cosmos }.Where(g => g.achived).Sum(g => g.numberOfStars);
 		Pop(() => level.gifts.ShowAchivments(reached));
 		Pop(() => level.gifts.ShowVideoGift(25));
-		Pop(() => level.gifts.ShowGiftBox(40));
+		Pop(() => level.gifts.ShowGiftBox(42));
 		Pop(() => level.gifts.ShowBestScore(p.bestScore));
 		Pop(() => level.gifts.ShowCharUnlock(level.skins.characters[3]));
 		Say("  " + level.skins.characters[3].name + " open: " + level.skins.characters[3].open);
@@ -195,8 +189,8 @@ public static class Program
 		Say(panel.GetType().Name + ": \"" + panel.GetComponentInChildren<TMPro.TextMeshProUGUI>().text + "\"");
 		int stars = level.gameParams.numberOfStars;
 		level.gifts.button.onClick.Invoke();
-		Engine.Step();
-		Say("  pressed: stars " + stars + " -> " + level.gameParams.numberOfStars + " (saved " + GameSettings.numberOfStars + ")");
+		Level.Step(1.1f);
+		Say("  pressed: stars " + stars + " -> " + level.gameParams.numberOfStars + " (saved " + GameSettings.numberOfStars + ", counter shows " + level.starCounter.starField.text + ")");
 	}
 
 	static void Say(string line)

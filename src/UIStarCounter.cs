@@ -30,13 +30,14 @@ public class UIStarCounter : MonoBehaviour {
 	public void UpdateStars(int ammount)
 	{
 		loop = 0;
-		// Integer division. Example: 100 stars after a reward of 10 with five slots gives step 2,
-		// shown as 92, 94, 96, 98, 100.
+		// Integer division, the last slot shows the total. Example: 31 stars after a reward of 12
+		// with five slots gives step 2, shown as 21, 23, 25, 27, 31.
 		int step = ammount / loopStars.Length;
 		for(int i = 0; i < loopStars.Length; i++)
 		{
 			loopStars[i] = gameParams.numberOfStars - ammount + (step)*(i + 1);
 		}
+		loopStars[loopStars.Length - 1] = gameParams.numberOfStars;
 		InvokeRepeating ("AnimateUpdate", 0, loopTime);
 
 	}

@@ -156,15 +156,15 @@ public class RewardTests : SceneTest
 	}
 
 	[Fact]
-	public void ReceivedCoinsAreCreditedSavedAndCountedUpInSteps()
+	public void ReceivedCoinsAreCreditedSavedAndCountedUpInStepsToTheTotal()
 	{
 		LoadLevel();
-		level.gameParams.numberOfStars = 90;
-		level.starCounter.ResiveCoins(9.6f);
-		Assert.Equal(100, GameSettings.numberOfStars);
+		level.gameParams.numberOfStars = 19;
+		level.starCounter.ResiveCoins(11.6f);
+		Assert.Equal(31, GameSettings.numberOfStars);
 		var shown = new List<string> { level.starCounter.starField.text };
 		for (int i = 0; i < 90; i++, Engine.Step())
 			if (shown.Last() != level.starCounter.starField.text) shown.Add(level.starCounter.starField.text);
-		Assert.Equal(new[] { "92", "94", "96", "98", "100" }, shown.Skip(1));
+		Assert.Equal(new[] { "21", "23", "25", "27", "31" }, shown.Skip(1));
 	}
 }

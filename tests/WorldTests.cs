@@ -12,19 +12,20 @@ public class WorldTests : SceneTest
 	}
 
 	[Fact]
-	public void ReachingSpacePlacesThePlanetsAboveItsStartAndRecyclesThoseLeftBelow()
+	public void AStepPastTheCosmosStartBringsSpaceOnceAndPlacesThePlanetsAboveItAndRecyclesThoseLeftBelow()
 	{
 		LoadLevel();
 		Play();
 		var pm = level.planets;
-		Assert.False(pm.gameObject.activeSelf);
 		level.gameParams.cosmosStartPoint = 10f;
 		int reached = 0;
 		PlanetsManager.PlanetsDelegate r = () => reached++;
 		PlanetsManager.onCosmosReached += r;
 		var stars = pm.starFields[0].transform;
 		stars.localPosition = Vector3.up * 7;
-		pm.Reset(true);
+		for (int i = 0; i < 4; i++) level.Climb();
+		Assert.False(pm.gameObject.activeSelf);
+		for (int i = 0; i < 3; i++) level.Climb();
 		PlanetsManager.onCosmosReached -= r;
 		Assert.True(pm.gameObject.activeSelf);
 		Assert.Equal(1, reached);

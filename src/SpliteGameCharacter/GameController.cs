@@ -3,12 +3,13 @@ using UnityEngine;
 namespace SpliteGameCharacter
 {
     /// <summary>
-    /// Keeps the run's score from the height of counted steps; when the player dies a better score
-    /// becomes the best score, saved and sent on.
+    /// Keeps the run's score from the height of counted steps and starts space once a step passes
+    /// its start point; when the player dies a better score becomes the best score, saved and sent on.
     /// </summary>
     public class GameController : MonoBehaviour
     {
         public GameParameters gameParams;
+        private bool cosmosReached;
 
         void OnEnable()
         {
@@ -35,6 +36,7 @@ namespace SpliteGameCharacter
         private void StartRun(CharacterController controller)
         {
             gameParams.currentScore = 0f;
+            cosmosReached = false;
         }
 
         private void CountStep(CharacterController controller)
@@ -42,6 +44,12 @@ namespace SpliteGameCharacter
             if (controller.touchPoint.y > gameParams.currentScore)
             {
                 gameParams.currentScore = controller.touchPoint.y;
+            }
+
+            if (!cosmosReached && controller.touchPoint.y > gameParams.cosmosStartPoint)
+            {
+                cosmosReached = true;
+                PlanetsManager.Instance.Reset(true);
             }
         }
 
