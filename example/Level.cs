@@ -36,6 +36,7 @@ public class Level
 	public UIStarCounter starCounter;
 	public UIWatchVideoForStars watchVideo;
 	public GameController game;
+	public Sky sky;
 	// The buttons of the menus: their onClick lists, as wired in the scene.
 	public UnityEvent play = new UnityEvent(), retry = new UnityEvent(), declineRevive = new UnityEvent();
 	object[] assets;
@@ -96,15 +97,17 @@ public class Level
 		cameraFollow.tutorialPosition = new Vector3(0, 1, -10);
 		cam.gameObject.AddComponent<Collider2D>();
 		cam.gameObject.AddComponent<EnableCameraDepthInForward>();
-		var sky = Add<Sky>("Sky");
+		sky = Add<Sky>("Sky");
 		sky.ratio = 0.5f;
 
-		BuildCharacter();
 		BuildSelector();
 		BuildMarkers();
 		BuildAchivments();
 		BuildSpace();
 		BuildUI();
+		// The character comes last in the execution order: its Start resets it, and the reset brings up
+		// the menu over objects that have all started.
+		BuildCharacter();
 		foreach (var root in roots)
 			foreach (var c in root.GetComponentsInChildren<Component>(true))
 				Inspect(c);
@@ -139,6 +142,7 @@ public class Level
 		character.audioSourceFollDown.clip = Sound(1f);
 		var links = go.AddComponent<IKLinks>();
 		links.links = new[] { character.body.transform, character.leftToe.transform, character.rightToe.transform, character.head.transform };
+		selector.interactiveBox = links;
 	}
 
 	SpliteGameCharacter.Toe Foot(string name, GameObject parent, float direction)
@@ -158,7 +162,6 @@ public class Level
 		selector.gameObject.AddComponent<AudioSource>().clip = Sound(0.5f);
 		selector.animationCurve = AnimationCurve.EaseInOut(0, 0, 1, 1);
 		selector.animationTime = 0.5f;
-		selector.interactiveBox = character.GetComponent<IKLinks>();
 		selector.animationBox = Rig("AnimationBox", selector.gameObject);
 		var anim = selector.animationBox.gameObject.AddComponent<Animation>();
 		anim.AddClip(Clip(0.5f), "FlyIn");
@@ -307,7 +310,7 @@ public class Level
 		var iap = Add<IAP>("IAP");
 		shop.buttons = new[] { Buy("NoAds", iap.BuyNoAds), Buy("CharactersAndAds", iap.BuyCharactersAndAds), Buy("Restore", iap.RestorePurchases) };
 		watchVideo = Add<UIWatchVideoForStars>("WatchVideo");
-		watchVideo.gameObject.AddComponent<Button>();
+		watchVideo.gameObject.AddComponent<Button>().onClick.AddListener(watchVideo.WatchVideo);
 		watchVideo.numberOfReward = 10;
 		watchVideo.playGraphics = Child("Play", watchVideo.gameObject);
 		watchVideo.counterField = UIText("", Child("Counter", watchVideo.gameObject));
@@ -331,6 +334,13 @@ public class Level
 	{
 		character.onFootGrounded.AddListener(cameraFollow.SetVerticalPosition);
 		character.onFirstStep.AddListener(() => achivments.AnimateMaterial(true));
+		character.onFirstStep.AddListener(() => markers.HideMarkers(false));
+		// The menu, at the level's start and on retry.
+		character.onReset.AddListener(() => selector.Activate());
+		character.onReset.AddListener(() => achivments.AnimateMaterial(false));
+		character.onReset.AddListener(starCounter.UpdateUI);
+		character.onReset.AddListener(shop.UpdateUI);
+		character.onReset.AddListener(() => markers.HideMarkers(true));
 		foreach (var marker in markers.markers)
 			marker.OnAvailable.AddListener(markers.ResetMarker);
 		foreach (var panel in gifts.GetComponentsInChildren<MonoBehaviour>(true))
@@ -339,7 +349,10 @@ public class Level
 			if (coins != null) ((FloatEvent)coins.GetValue(panel)).AddListener(starCounter.ResiveCoins);
 		}
 		selector.onGameStartWithCharacter.AddListener(game.StartGame);
-		cameraFollow.onPlayerDie.AddListener(() => markers.HideMarkers(false));
+		cameraFollow.onPlayerDie.AddListener(selector.Deactivate);
+		// A pressed pop-up button stays unclickable until the pop-up shows again, or the video fails.
+		gifts.button.onClick.AddPersistentListener(() => gifts.button.interactable = false);
+		gifts.videoGift.onFailed.AddListener(() => gifts.button.interactable = true);
 		play.AddListener(cameraFollow.ChangeOffset);
 		play.AddListener(selector.StartGame);
 		declineRevive.AddListener(() => gameManager.setReviwe(false));
@@ -354,7 +367,7 @@ public class Level
 		retry.AddListener(clouds.Reset);
 		retry.AddListener(friends.Reset);
 		retry.AddListener(() => gameManager.setReviwe(true));
-		retry.AddListener(() => selector.Activate());
+		retry.AddListener(sky.Reset);
 	}
 
 	// What the inspector holds for every component: the shared assets and the text objects, by their type.

@@ -45,9 +45,8 @@ public static class Program
 		Say("Push received and handed to the device: " + string.Join(", ", AndroidJavaObject.calls.Distinct()));
 
 		Say("-- Characters");
-		level.selector.Activate();
 		Level.Step(1f);
-		Say("Carousel shows " + Current().name + " (open " + Current().open + ")");
+		Say("Menu: carousel shows " + Current().name + " (open " + Current().open + "), " + Menu());
 		level.selector.MoveRight();
 		Level.Step(1f);
 		Say("Moved right: " + Current().name + " (open " + Current().open + ", price " + Current().price + ")");
@@ -66,6 +65,7 @@ public static class Program
 		for (int i = 0; i < 140; i++)
 		{
 			Climb();
+			if (i == 3) Say("Markers " + Shown(level.markers.geometryMaterial.color.a) + ", goals panel " + Shown(level.achivments.graphicMaterial.GetFloat("_Opacity")));
 			if (i % 20 == 19) Say("Score " + (int)p.currentScore + " ft, camera at " + (int)level.cam.transform.position.y);
 		}
 
@@ -85,6 +85,8 @@ public static class Program
 		level.declineRevive.Invoke();
 		Engine.Step();
 		Say("Died: best score " + (int)p.bestScore + " ft saved " + (int)GameSettings.bestScore + ", cloud " + (int)user.score + ", leaderboard " + UnityEngine.SocialPlatforms.LocalPlatform.scores.Select(s => s.value).DefaultIfEmpty().Max());
+		Level.Step(0.6f);
+		Say("The played character flew out: " + UnityEngine.Object.FindObjectsOfType<CharacterAnimator>().Length + " skins left");
 
 		Say("-- Reward pop-ups");
 		var d = level.achivmentsData;
@@ -99,26 +101,27 @@ public static class Program
 		Say("  opened " + Application.lastOpenedURL + ", rated " + p.isRated);
 		Pop(level.gifts.ShowLikeUs);
 		Say("  opened " + Application.lastOpenedURL + ", liked " + p.isLiked);
-		level.gifts.Deactivate();
-		level.watchVideo.WatchVideo();
+		var watch = level.watchVideo.GetComponent<Button>();
+		watch.Press();
 		Engine.Step();
-		Say("Watched a video for stars: " + p.numberOfStars + " stars, next in " + level.watchVideo.counterField.text);
+		Say("Pressed watch-video-for-stars: " + p.numberOfStars + " stars, next in " + level.watchVideo.counterField.text);
 		Thread.Sleep(2000);
+		watch.Press();
 		Level.Step(1f);
-		Say("  counting down: " + level.watchVideo.counterField.text);
+		Say("  pressed again while counting down " + level.watchVideo.counterField.text + ": " + p.numberOfStars + " stars");
 
 		Say("-- Shop");
 		var buy = level.shop.buttons[0];
-		buy.GetComponent<Button>().onClick.Invoke();
+		buy.GetComponent<Button>().Press();
 		Say("Buying no-ads: progress shown " + buy.progressGraphic.activeSelf);
 		Level.Step(0.5f);
 		Say("Store answered: no-ads " + p.noAds + ", button back " + buy.buttonGraphic.activeSelf + ", item still offered " + (level.shop.noAdsItem != null));
 
 		Say("-- Second run");
 		level.retry.Invoke();
-		Level.Step(1f);
+		Level.Step(1.2f);
 		Say("High-score marker at " + level.markers.highScoreMarker.transform.position.y + " ft");
-		Say("Carousel shows " + Current().name);
+		Say("Menu: carousel shows " + Current().name + " (" + UnityEngine.Object.FindObjectsOfType<CharacterAnimator>().Length + " skins), " + Menu() + ", markers " + Shown(level.markers.geometryMaterial.color.a));
 		for (int i = 0; i < 2; i++)
 		{
 			level.selector.MoveLeft();
@@ -131,7 +134,7 @@ public static class Program
 		level.play.Invoke();
 		Engine.Step();
 		for (int i = 0; i < 10; i++) Climb();
-		Say("Climbing as " + level.skins.currentCharacterId + ": score " + (int)p.currentScore + " ft");
+		Say("Climbing as " + level.skins.currentCharacterId + " (" + UnityEngine.Object.FindObjectsOfType<CharacterAnimator>().Length + " skin): score " + (int)p.currentScore + " ft, camera at " + (int)level.cam.transform.position.y + ", sky at " + (int)level.sky.transform.position.y + (level.sky.enabled ? " (tracking)" : " (still)"));
 		level.parse.SyncToCloud();
 		level.parse.SyncFromCloud();
 		Say("Synced with the cloud: " + user.stars + " stars, open characters " + user.openCharacters);
@@ -188,9 +191,24 @@ public static class Program
 		var panel = level.gifts.GetComponentsInChildren<MonoBehaviour>().First(m => m.GetType().Name.StartsWith("UI"));
 		Say(panel.GetType().Name + ": \"" + panel.GetComponentInChildren<TMPro.TextMeshProUGUI>().text + "\"");
 		int stars = level.gameParams.numberOfStars;
-		level.gifts.button.onClick.Invoke();
+		level.gifts.button.Press();
 		Level.Step(1.1f);
 		Say("  pressed: stars " + stars + " -> " + level.gameParams.numberOfStars + " (saved " + GameSettings.numberOfStars + ", counter shows " + level.starCounter.starField.text + ")");
+		level.gifts.button.Press();
+		Level.Step(1.1f);
+		Say("  pressed again: stars " + level.gameParams.numberOfStars);
+		level.gifts.Deactivate();
+	}
+
+	// What the menu shows beside the carousel.
+	static string Menu()
+	{
+		return "goals panel " + Shown(level.achivments.graphicMaterial.GetFloat("_Opacity")) + ", star count \"" + level.starCounter.starField.text + "\", no-ads offered " + (level.shop.noAdsItem != null);
+	}
+
+	static string Shown(float opacity)
+	{
+		return opacity == 1f ? "shown" : opacity == 0f ? "hidden" : "fading";
 	}
 
 	static void Say(string line)

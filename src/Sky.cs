@@ -18,6 +18,7 @@ public class Sky : MonoBehaviour
 
     public void Reset()
     {
+        distance = 0f;
         enabled = true;
     }
 

@@ -27,7 +27,7 @@ public class AchivmentTests : SceneTest
 		Assert.Equal("· Climb 50 ft ·\n· Survive 1 rain ·\n· Pass 1 friend ·\n· Reach space ·\n", level.achivments.achivmentField.text);
 		Assert.Equal(new[] { "Climb 50 ft\nAchieved" }, Climb(23));
 		level.gifts.ShowAchivments(0);
-		level.gifts.button.onClick.Invoke();
+		level.gifts.button.Press();
 		Assert.Equal((10, 10, 0, 1), (level.gameParams.numberOfStars, GameSettings.numberOfStars, GameSettings.achivmentStars, GameSettings.currentFeetAchivment));
 		Assert.Equal(100.0, LocalPlatform.achievements["feet_50"]);
 		level.retry.Invoke();
@@ -77,13 +77,11 @@ public class AchivmentTests : SceneTest
 	}
 
 	[Fact]
-	public void ThePanelFadesInAndFadesOutAtTheFirstStep()
+	public void ThePanelFadesInAtTheMenuAndFadesOutAtTheFirstStep()
 	{
 		LoadLevel();
 		var a = level.achivments;
 		(float, float) Shown() => (a.material.GetColor("_FaceColor").a, a.graphicMaterial.GetFloat("_Opacity"));
-		Assert.Equal((0f, 0f), Shown());
-		a.AnimateMaterial(false);
 		Level.Step(0.1f);
 		Assert.InRange(Shown().Item1, 0.01f, 0.99f);
 		Level.Step(0.5f);

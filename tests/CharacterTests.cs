@@ -16,8 +16,6 @@ public class CharacterTests : SceneTest
 		GameObject started = null;
 		s.onCharacterDidChange.AddListener(c => shown = c);
 		s.onGameStartWithCharacter.AddListener(g => started = g);
-		s.Activate();
-		Assert.Equal("char_1", shown.id);
 		Assert.Equal(new[] { "Snowman(Clone)", "Climber(Clone)", "Robot(Clone)" }, Strip());
 		Level.Step(1f);
 		s.MoveLeft();
@@ -38,7 +36,6 @@ public class CharacterTests : SceneTest
 		LoadLevel();
 		var s = level.selector;
 		var chars = level.skins.characters;
-		s.Activate();
 		Level.Step(1f);
 		foreach (var (right, index) in new[] { (true, 3), (true, 2), (false, 3), (false, 0), (false, 1) })
 		{
@@ -56,10 +53,10 @@ public class CharacterTests : SceneTest
 	[InlineData("char_15", "char_2", 100)]
 	public void BuyingSpendsThePriceUnlessItIsThePromoCharacter(string id, string promo, int stars)
 	{
+		GameSettings.currentCharacterId = id;
 		LoadLevel();
 		level.gameParams.numberOfStars = 200;
 		level.skins.promoCharacter = promo;
-		level.selector.Activate(id);
 		Level.Step(1f);
 		var ch = level.skins.GetCharacterById(id);
 		var look = ch.Skin.GetComponent<CharacterAnimator>();
@@ -72,21 +69,26 @@ public class CharacterTests : SceneTest
 	}
 
 	[Fact]
-	public void DeactivateFliesTheCharacterOutAndThenClearsTheCarousel()
+	public void AtGameOverThePlayedCharacterFliesOutAndRetryBringsBackOneCarousel()
 	{
 		LoadLevel();
+		Play();
+		level.Climb();
 		var s = level.selector;
-		s.Activate();
-		Level.Step(1f);
-		var shown = s.characterBoxes.Select(b => b.character).ToArray();
-		s.Deactivate();
-		Assert.Same(s.animationBox.links[2], shown[s.currentSelectBoxIndex].GetComponent<TransformLinkUpdater>().links[2].parentTransform);
+		var played = Object.FindObjectOfType<CharacterAnimator>().gameObject;
+		level.cam.gameObject.SendMessage("OnTriggerEnter2D", level.character.GetComponent<Collider2D>());
+		Assert.Same(s.animationBox.links[2], played.GetComponent<TransformLinkUpdater>().links[2].parentTransform);
 		Assert.True(s.animationBox.GetComponent<Animation>().IsPlaying("FlyOut"));
 		Level.Step(0.4f);
-		Assert.True(s.gameObject.activeSelf && shown[0] != null);
+		Assert.True(played != null);
 		Level.Step(0.2f);
-		Assert.False(s.gameObject.activeSelf);
-		Assert.All(shown, c => Assert.True(c == null));
+		Assert.True(played == null && !s.gameObject.activeSelf);
+		level.retry.Invoke();
+		Level.Step(1f);
+		Assert.Equal(3, Object.FindObjectsOfType<CharacterAnimator>().Length);
+		level.play.Invoke();
+		Engine.Step();
+		Assert.Same(level.character.body.transform, Object.FindObjectsOfType<CharacterAnimator>().Single().GetComponent<TransformLinkUpdater>().links[0].parentTransform);
 	}
 
 	[Fact]
@@ -172,7 +174,6 @@ public class CharacterTests : SceneTest
 	{
 		LoadLevel();
 		var rig = AnimationRigController.Instance;
-		level.selector.Activate();
 		Level.Step(0.4f);
 		rig.Reset(4f);
 		Level.Step(0.3f);

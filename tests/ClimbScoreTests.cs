@@ -92,20 +92,19 @@ public class ClimbScoreTests : SceneTest
 	}
 
 	[Fact]
-	public void MarkersAreHiddenUntilThePlayerDiesThenFadeInAndOutOverASecond()
+	public void MarkersAreHiddenAtTheMenuFadeInOverASecondFromTheFirstStepAndOutOnRetry()
 	{
 		LoadLevel();
 		var markers = level.markers;
 		float Alpha() => markers.geometryMaterial.color.a;
-		Assert.Equal((0f, 0f), (markers.fontMaterial.GetColor("_FaceColor").a, Alpha()));
 		Play();
+		Assert.Equal((0f, 0f), (markers.fontMaterial.GetColor("_FaceColor").a, Alpha()));
 		level.Climb();
-		Die();
-		Level.Step(0.1f);
 		Assert.InRange(Alpha(), 0.01f, 0.99f);
-		Level.Step(0.9f);
+		Level.Step(0.8f);
 		Assert.Equal((Color.white, Color.white), (markers.fontMaterial.GetColor("_FaceColor"), markers.geometryMaterial.color));
-		markers.HideMarkers(true);
+		Die();
+		level.retry.Invoke();
 		Level.Step(1.1f);
 		Assert.Equal((0f, 0f), (markers.fontMaterial.GetColor("_FaceColor").a, Alpha()));
 	}

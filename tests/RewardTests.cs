@@ -36,11 +36,13 @@ public class RewardTests : SceneTest
 			show();
 			Assert.True(gifts.gameObject.activeSelf && panel.gameObject.activeSelf);
 			Assert.Equal(text, panel.GetComponentInChildren<TextMeshProUGUI>().text);
-			gifts.button.onClick.Invoke();
+			gifts.button.Press();
+			gifts.button.Press();
 			Engine.Step();
 			Assert.False(panel.gameObject.activeSelf);
 			Assert.Equal(before + stars, p.numberOfStars);
 			Assert.Equal(p.numberOfStars, GameSettings.numberOfStars);
+			gifts.Deactivate();
 		}
 		Assert.Equal(0, level.achivmentsData.achivmentStars);
 		Assert.True(snowman.open);
@@ -61,12 +63,14 @@ public class RewardTests : SceneTest
 		LoadLevel();
 		level.gifts.ShowFbConnect();
 		Assert.Equal("Connect with Facebook", level.gifts.fbConnect.textField.text);
-		level.gifts.button.onClick.Invoke();
+		level.gifts.button.Press();
 		Level.Step(1f);
 		Assert.True(level.gifts.fbConnect.gameObject.activeSelf);
 
 		FB.Account = ("fb_100", "Alex");
-		level.gifts.button.onClick.Invoke();
+		level.gifts.Deactivate();
+		level.gifts.ShowFbConnect();
+		level.gifts.button.Press();
 		Level.StepUntil(() => level.socialDatabase.parseUser != null && !level.gifts.fbConnect.gameObject.activeSelf);
 		var user = level.socialDatabase.parseUser;
 		Assert.Equal(("fb_100", "Alex"), (user.facebookID, user.firstName));
@@ -84,9 +88,12 @@ public class RewardTests : SceneTest
 		int failed = 0;
 		level.gifts.videoGift.onFailed.AddListener(() => failed++);
 		level.gifts.ShowVideoGift(25);
-		level.gifts.button.onClick.Invoke();
+		level.gifts.button.Press();
 		Assert.Equal((1, 0), (failed, level.gameParams.numberOfStars));
 		Assert.True(level.gifts.videoGift.gameObject.activeSelf);
+		Heyzap.HZIncentivizedAd.Fetch();
+		level.gifts.button.Press();
+		Assert.Equal(25, level.gameParams.numberOfStars);
 	}
 
 	[Fact]
@@ -94,7 +101,9 @@ public class RewardTests : SceneTest
 	{
 		LoadLevel();
 		Assert.True(level.watchVideo.playGraphics.activeSelf);
-		level.watchVideo.WatchVideo();
+		var press = level.watchVideo.GetComponent<Button>();
+		press.Press();
+		press.Press();
 		Engine.Step();
 		Assert.Equal((10, 10, "10"), (level.gameParams.numberOfStars, GameSettings.numberOfStars, level.starCounter.starField.text));
 		for (int restart = 0; restart < 2; restart++)
@@ -124,7 +133,7 @@ public class RewardTests : SceneTest
 		buy.OnPurchaseFail.AddListener(() => fails++);
 		for (int i = 1; i <= 2; i++)
 		{
-			buy.GetComponent<Button>().onClick.Invoke();
+			buy.GetComponent<Button>().Press();
 			Assert.True(buy.progressGraphic.activeSelf);
 			Assert.False(buy.buttonGraphic.activeSelf || buy.GetComponent<Button>().interactable);
 			Level.Step(0.5f);
@@ -143,10 +152,13 @@ public class RewardTests : SceneTest
 		LoadLevel();
 		for (int restart = 0; restart < 2; restart++)
 		{
-			level.shop.buttons[restart == 0 ? 1 : 2].GetComponent<Button>().onClick.Invoke();
+			level.shop.buttons[restart == 0 ? 1 : 2].GetComponent<Button>().Press();
 			Level.Step(0.5f);
 			Assert.True(level.gameParams.noAds && GameSettings.noAds && level.gameParams.allCharacters && GameSettings.allCharacters);
 			Assert.All(level.skins.characters, c => Assert.True(c.open));
+			Assert.True(level.shop.noAdsItem == null && level.shop.charactersAndAdsItem == null);
+			Engine.Reset();
+			LoadLevel();
 			Assert.True(level.shop.noAdsItem == null && level.shop.charactersAndAdsItem == null);
 			GameSettings.Reset();
 			Engine.Reset();
@@ -158,8 +170,9 @@ public class RewardTests : SceneTest
 	[Fact]
 	public void ReceivedCoinsAreCreditedSavedAndCountedUpInStepsToTheTotal()
 	{
+		GameSettings.numberOfStars = 19;
 		LoadLevel();
-		level.gameParams.numberOfStars = 19;
+		Assert.Equal("19", level.starCounter.starField.text);
 		level.starCounter.ResiveCoins(11.6f);
 		Assert.Equal(31, GameSettings.numberOfStars);
 		var shown = new List<string> { level.starCounter.starField.text };

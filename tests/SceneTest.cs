@@ -38,7 +38,6 @@ public abstract class SceneTest : IDisposable
 	// Picks the current character and starts the game, as the Play button does.
 	protected void Play()
 	{
-		level.selector.Activate();
 		Level.Step(1f);
 		level.play.Invoke();
 		Engine.Step();

@@ -1,6 +1,8 @@
-// Stand-in for UnityEngine.Events: events with runtime listeners only (no inspector-made ones).
+// Stand-in for UnityEngine.Events: events with runtime listeners, and for UnityEvent the scene's
+// (inspector-made) ones, which run first and which RemoveAllListeners leaves.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -10,11 +12,12 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent
 	{
-		readonly List<UnityAction> calls = new List<UnityAction>();
+		readonly List<UnityAction> persistent = new List<UnityAction>(), calls = new List<UnityAction>();
+		public void AddPersistentListener(UnityAction call) => persistent.Add(call);
 		public void AddListener(UnityAction call) => calls.Add(call);
 		public void RemoveAllListeners() => calls.Clear();
 		// Listeners added or removed while invoking take effect from the next Invoke.
-		public void Invoke() { foreach (var c in calls.ToArray()) c(); }
+		public void Invoke() { foreach (var c in persistent.Concat(calls).ToArray()) c(); }
 	}
 
 	[Serializable]
