@@ -86,7 +86,7 @@ public static class Program
 		Engine.Step();
 		Say("Died: best score " + (int)p.bestScore + " ft saved " + (int)GameSettings.bestScore + ", cloud " + (int)user.score + ", leaderboard " + UnityEngine.SocialPlatforms.LocalPlatform.scores.Select(s => s.value).DefaultIfEmpty().Max());
 		Level.Step(0.6f);
-		Say("The played character flew out: " + UnityEngine.Object.FindObjectsOfType<CharacterAnimator>().Length + " skins left");
+		Say("The played character flew out: " + Skins() + " skins left");
 
 		Say("-- Reward pop-ups");
 		var d = level.achivmentsData;
@@ -121,7 +121,7 @@ public static class Program
 		level.retry.Invoke();
 		Level.Step(1.2f);
 		Say("High-score marker at " + level.markers.highScoreMarker.transform.position.y + " ft");
-		Say("Menu: carousel shows " + Current().name + " (" + UnityEngine.Object.FindObjectsOfType<CharacterAnimator>().Length + " skins), " + Menu() + ", markers " + Shown(level.markers.geometryMaterial.color.a));
+		Say("Menu: carousel shows " + Current().name + " (" + Skins() + " skins), " + Menu() + ", markers " + Shown(level.markers.geometryMaterial.color.a));
 		for (int i = 0; i < 2; i++)
 		{
 			level.selector.MoveLeft();
@@ -134,7 +134,7 @@ public static class Program
 		level.play.Invoke();
 		Engine.Step();
 		for (int i = 0; i < 10; i++) Climb();
-		Say("Climbing as " + level.skins.currentCharacterId + " (" + UnityEngine.Object.FindObjectsOfType<CharacterAnimator>().Length + " skin): score " + (int)p.currentScore + " ft, camera at " + (int)level.cam.transform.position.y + ", sky at " + (int)level.sky.transform.position.y + (level.sky.enabled ? " (tracking)" : " (still)"));
+		Say("Climbing as " + level.skins.currentCharacterId + " (" + Skins() + " skin): score " + (int)p.currentScore + " ft, camera at " + (int)level.cam.transform.position.y + ", sky at " + (int)level.sky.transform.position.y + (level.sky.enabled ? " (tracking)" : " (still)"));
 		level.parse.SyncToCloud();
 		level.parse.SyncFromCloud();
 		Say("Synced with the cloud: " + user.stars + " stars, open characters " + user.openCharacters);
@@ -195,9 +195,15 @@ public static class Program
 		Level.Step(1.1f);
 		Say("  pressed: stars " + stars + " -> " + level.gameParams.numberOfStars + " (saved " + GameSettings.numberOfStars + ", counter shows " + level.starCounter.starField.text + ")");
 		level.gifts.button.Press();
-		Level.Step(1.1f);
+		Engine.Step();
 		Say("  pressed again: stars " + level.gameParams.numberOfStars);
 		level.gifts.Deactivate();
+	}
+
+	// The character skins alive: the carousel's, or the one played.
+	static int Skins()
+	{
+		return UnityEngine.Object.FindObjectsOfType<CharacterAnimator>().Length;
 	}
 
 	// What the menu shows beside the carousel.

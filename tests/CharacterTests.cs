@@ -76,7 +76,7 @@ public class CharacterTests : SceneTest
 		level.Climb();
 		var s = level.selector;
 		var played = Object.FindObjectOfType<CharacterAnimator>().gameObject;
-		level.cam.gameObject.SendMessage("OnTriggerEnter2D", level.character.GetComponent<Collider2D>());
+		Die();
 		Assert.Same(s.animationBox.links[2], played.GetComponent<TransformLinkUpdater>().links[2].parentTransform);
 		Assert.True(s.animationBox.GetComponent<Animation>().IsPlaying("FlyOut"));
 		Level.Step(0.4f);

@@ -5,13 +5,6 @@ using Xunit;
 
 public class ClimbScoreTests : SceneTest
 {
-	void Die()
-	{
-		level.cam.gameObject.SendMessage("OnTriggerEnter2D", level.character.GetComponent<Collider2D>());
-		level.declineRevive.Invoke();
-		Engine.Step();
-	}
-
 	[Fact]
 	public void ANewBestScoreIsKeptSavedAndSentOnWhenThePlayerDies()
 	{

@@ -43,6 +43,14 @@ public abstract class SceneTest : IDisposable
 		Engine.Step();
 	}
 
+	// The character falls out of the camera's view; a revive offered is declined.
+	protected void Die()
+	{
+		level.cam.gameObject.SendMessage("OnTriggerEnter2D", level.character.GetComponent<Collider2D>());
+		level.declineRevive.Invoke();
+		Engine.Step();
+	}
+
 	public void Dispose()
 	{
 		Engine.Reset();

@@ -115,7 +115,7 @@ public class WorldTests : SceneTest
 		CameraTo(100f);
 		Assert.False(sky.enabled);
 		Assert.InRange(sky.transform.position.y, 28.5f, 31f);
-		level.cameraFollow.PlayerDie();
+		Die();
 		level.retry.Invoke();
 		CameraTo(40f);
 		Assert.Equal(20f, sky.transform.position.y, 2);
