@@ -50,12 +50,12 @@ public class Achivments : LocalizationBase
     /// </summary>
     private IEnumerator AnimateMarkers(bool hide, float time = 0f)
     {if (hide)
-        {while (time < materialAnimationDuration)
+        {while (time < 1f)
             {
                 Color color = Color.Lerp(material.GetColor("_FaceColor"), hideColor, time);material.SetColor("_FaceColor", color);graphicMaterial.SetFloat("_Opacity", color.a);
                 // After the loop the final color is set directly, so the material always ends
                 // fully hidden or fully shown even when the last Lerp step fell short.
-                time += Time.deltaTime / materialAnimationDuration;yield return new WaitForEndOfFrame();}material.SetColor("_FaceColor", hideColor);graphicMaterial.SetFloat("_Opacity", hideColor.a);StopAllCoroutines();}else{while (time < materialAnimationDuration){
+                time += Time.deltaTime / materialAnimationDuration;yield return new WaitForEndOfFrame();}material.SetColor("_FaceColor", hideColor);graphicMaterial.SetFloat("_Opacity", hideColor.a);StopAllCoroutines();}else{while (time < 1f){
                 Color color = Color.Lerp(material.GetColor("_FaceColor"), showColor, time);material.SetColor("_FaceColor", color);graphicMaterial.SetFloat("_Opacity", color.a);
                 time += Time.deltaTime / materialAnimationDuration;yield return new WaitForEndOfFrame();}material.SetColor("_FaceColor", showColor);graphicMaterial.SetFloat("_Opacity", showColor.a); }}
     private void OnDestroy()

@@ -17,9 +17,14 @@ public class Avatars : MonoBehaviour
         Instance = this;
     }
 
+    // The cache owns its sprites and their textures, so they go with it.
     void OnDestroy()
     {
         if (Instance == this) { Instance = null; }
+        foreach (Sprite sprite in avatarDictionary.Values)
+        {
+            if (sprite != null) { Destroy(sprite.texture); Destroy(sprite); }
+        }
     }
 
     public void Load(string[] ids)
@@ -27,7 +32,7 @@ public class Avatars : MonoBehaviour
         links = ids ?? new string[0];
         foreach (string id in links)
         {
-            // A sprite destroyed with its marker is fetched again.
+            // An id whose sprite is missing or destroyed is fetched again.
             if (string.IsNullOrEmpty(id) || (avatarDictionary.ContainsKey(id) && avatarDictionary[id] != null)) { continue; }
             string key = id;
             FB.API(string.Format("/{0}/picture?type=square&width={1}&height={1}", id, size), HttpMethod.GET, result =>

@@ -32,12 +32,12 @@ public class FriendScoreUI : MonoBehaviour
     }
 
     /// <summary>
-    /// The avatar sprite and its texture are destroyed together with the marker, so any sprite
-    /// assigned here is owned by this marker.
+    /// Cached avatars belong to Avatars and are shared by the markers, so only a sprite the cache
+    /// doesn't hold is destroyed, with its texture, together with the marker.
     /// </summary>
     private void OnDestroy()
     {
-        if (avatarRenderer.sprite != null)
+        if (avatarRenderer.sprite != null && !avatars.avatarDictionary.ContainsValue(avatarRenderer.sprite))
         {
             Destroy(avatarRenderer.sprite.texture);
             Destroy(avatarRenderer.sprite);

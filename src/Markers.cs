@@ -105,7 +105,7 @@ public class Markers : LocalizationBase
     {
         if (hide)
         {
-            while (time < animationDuration)
+            while (time < 1f)
             {
                 // Lerps from the current colour with a growing t, so the fade eases toward the
                 // target.
@@ -130,7 +130,7 @@ public class Markers : LocalizationBase
         }
         else
         {
-            while (time < animationDuration)
+            while (time < 1f)
             {
                 Color color = Color.Lerp(fontMaterial.GetColor("_FaceColor"), Color.white, time);
                 if (localizedMaterial)

@@ -65,8 +65,9 @@ public class ParseController : MonoBehaviour
     {
         // The callback gets the task whether it succeeded or faulted, so it has to check the task
         // itself.
-        ParseCloud.CallFunctionAsync<SplitUserObject>("logInWithFacebook", userDictionary).ContinueWith(t => { if (callback != null) callback(t); return ; });
-        // This empties the caller's dictionary, so the caller should not reuse it after this call.
+        ParseCloud.CallFunctionAsync<SplitUserObject>("logInWithFacebook", new Dictionary<string, object>(userDictionary)).ContinueWith(t => { if (callback != null) callback(t); return ; });
+        // The call sends a copy, as it may encode it later. This empties the caller's dictionary, so
+        // the caller should not reuse it after this call.
         userDictionary.Clear();
         userDictionary = null;
     }
@@ -75,7 +76,7 @@ public class ParseController : MonoBehaviour
     {
         IDictionary<string, object> parameters = new Dictionary<string, object>();
         parameters["installID"] = installID;
-        ParseCloud.CallFunctionAsync<string>("removeInstallation", parameters).ContinueWith(t => { if (callback != null) callback(t); return; });
+        ParseCloud.CallFunctionAsync<string>("removeInstallation", new Dictionary<string, object>(parameters)).ContinueWith(t => { if (callback != null) callback(t); return; });
         parameters.Clear();
         parameters = null;
     }
@@ -206,7 +207,7 @@ public class ParseController : MonoBehaviour
 
     public void UpdateFriends()
     {
-        if (socialDatabase.parseUser == null)
+        if (socialDatabase.parseUser == null || socialDatabase.friends == null)
             return;
 
 

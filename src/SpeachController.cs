@@ -21,9 +21,9 @@ public class SpeachController : MonoBehaviour {
 
 	void Update () {
 		if (samples == null) return;
-		// The jaw drops 0.1 while the sample at the playback position exceeds 0.01, otherwise it
-		// rests.
-		float soundData = samples[speachSource.timeSamples];
+		// The jaw drops 0.1 while the first channel's sample at the playback position exceeds 0.01,
+		// otherwise it rests. The buffer interleaves the channels.
+		float soundData = samples[speachSource.timeSamples * speachSource.clip.channels];
 
 		if (soundData > 0.01){
             Vector3 jawPosition = new Vector3(tmpJaw.x, tmpJaw.y - 0.1f, tmpJaw.z);

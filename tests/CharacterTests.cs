@@ -36,6 +36,7 @@ public class CharacterTests : SceneTest
 		LoadLevel();
 		var s = level.selector;
 		var chars = level.skins.characters;
+		s.MoveRight(); // during the fly-in: ignored
 		Level.Step(1f);
 		foreach (var (right, index) in new[] { (true, 3), (true, 2), (false, 3), (false, 0), (false, 1) })
 		{

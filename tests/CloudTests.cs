@@ -182,6 +182,9 @@ public class CloudTests : SceneTest
 			Assert.Same(Avatars.Instance.avatarDictionary["fb_Di"], bo.avatarRenderer.sprite);
 			for (int i = 0; i < 5; i++) level.Climb();
 			Assert.Equal((1, 1), (passes, level.friends.friendPassd));
+			Object.Destroy(bo.gameObject);
+			Engine.Step();
+			Assert.True(Avatars.Instance.avatarDictionary["fb_Di"] != null);
 		}
 		finally { FriendScoreUIManager.onFriendPass -= count; }
 	}

@@ -121,6 +121,7 @@ namespace SpliteGameCharacter
         public void Reset(float offsetY = 0f)
         {
             StopAllCoroutines();
+            CancelInvoke("FollDown");
 
             tochIndex = 0;
             firsRun = true;
@@ -288,6 +289,11 @@ namespace SpliteGameCharacter
 
             // Only the first contact point of the collision is used.
             touchPoint = coll.contacts[0].point;
+            // Restores both springs after the stiffer frequency set by the last push, warm-up
+            // landings included.
+            leftSpring.frequency = 1f;
+            rightSpring.frequency = 1f;
+
             if (tochIndex < numberOfTouchesBeforeStart)
             {
                 tochIndex += 1;
@@ -298,10 +304,6 @@ namespace SpliteGameCharacter
             {
                 OnPlayerFootTouch(this);
             }
-
-            // Restores both springs after the stiffer frequency set by the last push.
-            leftSpring.frequency = 1f;
-            rightSpring.frequency = 1f;
 
             if (onFootGrounded != null)
             {

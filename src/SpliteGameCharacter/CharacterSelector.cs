@@ -52,6 +52,9 @@ namespace SpliteGameCharacter {
         }
 
         public void BuyCurrentCharacter () {
+            // Ignored, like a swipe, while a transition, unlock or fly-in is running.
+            if (isAnimating)
+                return;
             gameObject.SetActive (true);
             var character =  charSkins.characters [currentCaracterIndex];
             character.open = true;
@@ -143,8 +146,8 @@ namespace SpliteGameCharacter {
             
             onCharacterDidChange.Invoke (charSkins.characters [currentCaracterIndex]);
 
-            // Input is unlocked only after all three boxes hold characters.
-            isAnimating = false;
+            // Input stays locked until the fly-in has handed the centre character to its box.
+            isAnimating = true;
         }
 
         void BindCharacterToBox (int charIndex, int boxIndex, bool animate = false) {
@@ -195,6 +198,7 @@ namespace SpliteGameCharacter {
         void SetSelectController () {
             CharacterSelectBox _characterBox = characterBoxes [NormalizedSelectBoxIndex (currentSelectBoxIndex)];
             _characterBox.character.GetComponent<TransformLinkUpdater> ().BindControlls (_characterBox.GetComponent<IKLinks> ());
+            isAnimating = false;
         }
 
         /// <summary>
