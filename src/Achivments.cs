@@ -16,13 +16,14 @@ public class Achivments : LocalizationBase
     public TMPro.TextMeshPro achivmentField;
     public MotionUpdater achivmentMotionUpdater;
     public AchivmentBaloon[] baloons;
-    [UnityEngine.RangeAttribute(0f, 1f)]
+    [Range(0f, 1f)]
     public float opacity = 1f;
     public Material material;
     public Material graphicMaterial;
     public float materialAnimationDuration = 0f;
     public bool achived = false;
-    private Transform camTransform;Color showColor = new Color(1f,1f,1f,1f);
+    private Transform camTransform;
+    Color showColor = Color.white;
     Color hideColor = new Color(1f, 1f, 1f, 0f);
 
     public static Achivments Instance;
@@ -40,24 +41,55 @@ public class Achivments : LocalizationBase
             if (!baloon.gameObject.activeSelf) { return baloon; }
         }
         return baloon;
-    }public void AnimateMaterial(bool hide)
-    {Instance.StopAllCoroutines();if (gameObject.activeSelf)
-        {Instance.StartCoroutine(Instance.AnimateMarkers(hide));}}
+    }
+
+    public void AnimateMaterial(bool hide)
+    {
+        Instance.StopAllCoroutines();
+        if (gameObject.activeSelf)
+        {
+            Instance.StartCoroutine(Instance.FadeMaterial(hide));
+        }
+    }
+
     /// <summary>
     /// The Lerp factor is time as a fraction of the duration, and the lerp starts from the current
     /// color each frame, so the fade eases out rather than running linearly. Example: duration 0.5
     /// at 60 fps adds about 0.033 per frame.
     /// </summary>
-    private IEnumerator AnimateMarkers(bool hide, float time = 0f)
-    {if (hide)
-        {while (time < 1f)
+    private IEnumerator FadeMaterial(bool hide, float time = 0f)
+    {
+        if (hide)
+        {
+            while (time < 1f)
             {
-                Color color = Color.Lerp(material.GetColor("_FaceColor"), hideColor, time);material.SetColor("_FaceColor", color);graphicMaterial.SetFloat("_Opacity", color.a);
+                Color color = Color.Lerp(material.GetColor("_FaceColor"), hideColor, time);
+                material.SetColor("_FaceColor", color);
+                graphicMaterial.SetFloat("_Opacity", color.a);
                 // After the loop the final color is set directly, so the material always ends
                 // fully hidden or fully shown even when the last Lerp step fell short.
-                time += Time.deltaTime / materialAnimationDuration;yield return new WaitForEndOfFrame();}material.SetColor("_FaceColor", hideColor);graphicMaterial.SetFloat("_Opacity", hideColor.a);StopAllCoroutines();}else{while (time < 1f){
-                Color color = Color.Lerp(material.GetColor("_FaceColor"), showColor, time);material.SetColor("_FaceColor", color);graphicMaterial.SetFloat("_Opacity", color.a);
-                time += Time.deltaTime / materialAnimationDuration;yield return new WaitForEndOfFrame();}material.SetColor("_FaceColor", showColor);graphicMaterial.SetFloat("_Opacity", showColor.a); }}
+                time += Time.deltaTime / materialAnimationDuration;
+                yield return new WaitForEndOfFrame();
+            }
+            material.SetColor("_FaceColor", hideColor);
+            graphicMaterial.SetFloat("_Opacity", hideColor.a);
+            StopAllCoroutines();
+        }
+        else
+        {
+            while (time < 1f)
+            {
+                Color color = Color.Lerp(material.GetColor("_FaceColor"), showColor, time);
+                material.SetColor("_FaceColor", color);
+                graphicMaterial.SetFloat("_Opacity", color.a);
+                time += Time.deltaTime / materialAnimationDuration;
+                yield return new WaitForEndOfFrame();
+            }
+            material.SetColor("_FaceColor", showColor);
+            graphicMaterial.SetFloat("_Opacity", showColor.a);
+        }
+    }
+
     private void OnDestroy()
     {
         Instance = null;
@@ -71,17 +103,31 @@ public class Achivments : LocalizationBase
     {
         Instance = this;
         camTransform = Camera.main.transform;
-        base.Awake();int index = LocalizationManager.Instance.GetCurrentLanguageIndex();material = languageMaterials[index];}
+        base.Awake();
+        int index = LocalizationManager.Instance.GetCurrentLanguageIndex();
+        material = languageMaterials[index];
+    }
 
     void Start()
     {
         // An aspect of exactly 0.75 (4:3 screens) gets a lower text start height and a smaller
         // font; every other aspect uses the taller layout.
-        if (Camera.main.aspect == 0.75f) {  achivmentMotionUpdater.startPosition = Vector3.up * 4.18f;achivmentField.fontSize = 3.5f; }
-        else { achivmentMotionUpdater.startPosition = Vector3.up * 5.42f; achivmentField.fontSize = 5f; }
+        if (Camera.main.aspect == 0.75f)
+        {
+            achivmentMotionUpdater.startPosition = Vector3.up * 4.18f;
+            achivmentField.fontSize = 3.5f;
+        }
+        else
+        {
+            achivmentMotionUpdater.startPosition = Vector3.up * 5.42f;
+            achivmentField.fontSize = 5f;
+        }
 
         // Starts with the text and graphics fully transparent until AnimateMaterial shows them.
-        material.SetColor("_FaceColor", hideColor);graphicMaterial.SetFloat("_Opacity", hideColor.a);Reset();}
+        material.SetColor("_FaceColor", hideColor);
+        graphicMaterial.SetFloat("_Opacity", hideColor.a);
+        Reset();
+    }
 
     public void HideBaloons()
     {
@@ -163,7 +209,6 @@ public class Achivments : LocalizationBase
             {
                 baloon.Activate(achivmentsData.feets.description, camTransform.position.y);
             }
-            baloon = null;
             achived = true;
         }
     }
@@ -178,7 +223,6 @@ public class Achivments : LocalizationBase
             {
                 baloon.Activate(achivmentsData.friends.description, camTransform.position.y);
             }
-            baloon = null;
             achived = true;
         }
     }
@@ -193,7 +237,6 @@ public class Achivments : LocalizationBase
             {
                 baloon.Activate(achivmentsData.water.description, camTransform.position.y);
             }
-            baloon = null;
             achived = true;
         }
     }
@@ -209,7 +252,6 @@ public class Achivments : LocalizationBase
         {
             baloon.Activate(achivmentsData.cosmos.description, camTransform.position.y);
         }
-        baloon = null;
         achived = true;
     }
 
@@ -263,7 +305,6 @@ public class Achivments : LocalizationBase
     }
     void GenerateAchivmentText()
     {
-        achivmentField.text = string.Empty;
-        achivmentField.text =achivmentsData.GenerateAchivmentText();
+        achivmentField.text = achivmentsData.GenerateAchivmentText();
     }
 }
