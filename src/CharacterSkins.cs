@@ -22,7 +22,6 @@ public class CharacterSkins : ScriptableObject {
 				ch.open = true;
 			}
 		}
-		ch = null;
 	}
 
 
@@ -78,10 +77,7 @@ public class CharacterSkins : ScriptableObject {
 				chars.Add (ch.id);
 			}
 		}
-		var re = string.Join (",", chars.ToArray ());
-		chars.Clear ();
-		chars = null;
-		return re; 
+		return string.Join (",", chars.ToArray ());
 	}
 
 	/// <summary>

@@ -17,7 +17,7 @@ public class DrawCircle : MonoBehaviour {
 	/// </summary>
 	public void MakeCircle(int numOfPoints){
         float radius = 0.5f;
-		float angle = 360.0f / (float)numOfPoints;
+		float angle = 360.0f / numOfPoints;
 		List<Vector3> vertices = new List<Vector3> ();
 		List<int> triangles = new List<int> ();
 		Quaternion rot = Quaternion.Euler (0, 0, angle);

@@ -72,6 +72,5 @@ public class FriendScoreUI : MonoBehaviour
         {
             avatarRenderer.sprite = sprite;
         }
-        sprite = null;
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.CrashLog;
 
 public class Loader : MonoBehaviour {
-    public UnityEngine.Animation anim;
+    public Animation anim;
 
     private void Start() {
         //Crash Reporting

@@ -91,8 +91,7 @@ public class LocalizationManager
 
 	private LocalizationManager() 
 	{
-		string languagePref = "en";
-		languagePref = _GetSystemLanguage();
+		string languagePref = _GetSystemLanguage();
 
 		// The file must sit in a Resources folder at Languages/<code>.
 		TextAsset jsonLang = Resources.Load(string.Format("Languages/{0}", languagePref), typeof(TextAsset)) as TextAsset;
@@ -148,8 +147,7 @@ public class LocalizationManager
 	
 	public int GetCurrentLanguageIndex() 
 	{
-		var languagePref = "en";
-        languagePref = PlayerPrefs.GetString("RegionName", "en");
+		var languagePref = PlayerPrefs.GetString("RegionName", "en");
 
         if (m_languageIndexMap.ContainsKey(languagePref))
                 return m_languageIndexMap [languagePref];

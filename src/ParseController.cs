@@ -58,27 +58,24 @@ public class ParseController : MonoBehaviour
         push.Data.Add("aps", new Dictionary<string,object>() { { "title", message }, { "alert", message }, {"sound",string.Empty } });
 
         push.SendAsync();
-        push = null;
     }
 
     public void ConnectWithFacebook(IDictionary<string, object> userDictionary, Action<Task<SplitUserObject>> callback = null)
     {
         // The callback gets the task whether it succeeded or faulted, so it has to check the task
         // itself.
-        ParseCloud.CallFunctionAsync<SplitUserObject>("logInWithFacebook", new Dictionary<string, object>(userDictionary)).ContinueWith(t => { if (callback != null) callback(t); return ; });
+        ParseCloud.CallFunctionAsync<SplitUserObject>("logInWithFacebook", new Dictionary<string, object>(userDictionary)).ContinueWith(t => { if (callback != null) callback(t); });
         // The call sends a copy, as it may encode it later. This empties the caller's dictionary, so
         // the caller should not reuse it after this call.
         userDictionary.Clear();
-        userDictionary = null;
     }
 
     public void RemoveInstallation(string installID, Action<Task<string>> callback = null)
     {
         IDictionary<string, object> parameters = new Dictionary<string, object>();
         parameters["installID"] = installID;
-        ParseCloud.CallFunctionAsync<string>("removeInstallation", new Dictionary<string, object>(parameters)).ContinueWith(t => { if (callback != null) callback(t); return; });
+        ParseCloud.CallFunctionAsync<string>("removeInstallation", new Dictionary<string, object>(parameters)).ContinueWith(t => { if (callback != null) callback(t); });
         parameters.Clear();
-        parameters = null;
     }
 	
 	/// <summary>
@@ -121,7 +118,6 @@ public class ParseController : MonoBehaviour
 
             // Set after _tmpUser so the coroutine never reads the user before it is assigned.
             loadParseUserProssesing = true;
-            return;
         });
     }
 
@@ -165,7 +161,6 @@ public class ParseController : MonoBehaviour
 
             socialDatabase.friends = t.Result;
             socialDatabase.friendArray = socialDatabase.friends.ToArray();
-            return;
         });
 
     }
@@ -225,8 +220,6 @@ public class ParseController : MonoBehaviour
               {
 
                   socialDatabase.friendArray = socialDatabase.friends.ToArray();
-
-                  return;
               });
 
     }
@@ -371,7 +364,7 @@ public class ParseController : MonoBehaviour
     /// Waits frame by frame until the save clears IsDirty, then records the token so UpdateUser
     /// skips this device next time.
     /// </summary>
-    System.Collections.IEnumerator onSaveInstall(ParseInstallation install)
+    IEnumerator onSaveInstall(ParseInstallation install)
     {
         while(install.IsDirty)
         {
@@ -379,8 +372,6 @@ public class ParseController : MonoBehaviour
         }
 
         socialDatabase.parseInstallationID = install.DeviceToken;
-
-        install = null;
     }
 
     public void RegisterNotification()
@@ -401,7 +392,6 @@ public class ParseController : MonoBehaviour
             ParseInstallation install = ParseInstallation.CurrentInstallation;
             install["userID"] = null;
             install.SaveAsync();
-            install = null;
 
             // Unlocked skins are kept while GameSettings.allCharacters is set.
             if (!GameSettings.allCharacters)
@@ -481,8 +471,7 @@ public class ParseController : MonoBehaviour
                 Debug.Log("YES");
             }
             string promoChar;
-            bool hasChar = config.TryGetValue("PromoCharacter", out promoChar);
-            if (hasChar)
+            if (config.TryGetValue("PromoCharacter", out promoChar))
             {
                 charSkins.promoCharacter = promoChar;
                 Debug.Log("Promo Char: " + promoChar);

@@ -37,7 +37,7 @@ public class SocialDatabase : ScriptableObject
 {
 	public SplitUserObject parseUser;
 
-	public System.Collections.Generic.IEnumerable<SplitUserObject> friends;
+	public IEnumerable<SplitUserObject> friends;
 	public SplitUserObject[] friendArray;
 	public int friendLimit = 200;
 	/// <summary>

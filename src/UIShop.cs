@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class UIShop : LocalizationBase {
 
-	[HeaderAttribute("Shop Buttons")]
+	[Header("Shop Buttons")]
 	public IAPButton[] buttons;
 	public GameParameters gameParams;
 	public GameObject noAdsItem;

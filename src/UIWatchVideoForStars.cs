@@ -84,7 +84,7 @@ public class UIWatchVideoForStars : MonoBehaviour {
 	long TimeIntervalBinaryFromBinary(long _initialTime)
 	{
 		// Returns the remaining ticks until the stored time, clamped at zero once it has passed.
-		return (long)Mathf.Max ((float)(_initialTime - DateTime.UtcNow.ToFileTime()), 0);
+		return (long)Mathf.Max (_initialTime - DateTime.UtcNow.ToFileTime(), 0);
 	}
 
 	DateTime TimeIntervalFromBinary(long _initialTime)

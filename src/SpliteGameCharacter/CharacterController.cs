@@ -21,7 +21,7 @@ namespace SpliteGameCharacter
     /// </summary>
     public class CharacterController : MonoBehaviour
     {
-        public delegate void PlayerAction(SpliteGameCharacter.CharacterController controller);
+        public delegate void PlayerAction(CharacterController controller);
 
         public static event PlayerAction OnPlayerDie;
 

@@ -265,7 +265,6 @@ namespace SpliteGameCharacter {
                 // box must be refreshed here, not only the moved ones.
                 _cBox.offset = _cBox.transform.localPosition;
             }
-            _cBox = null;
 
 			onCharacterDidChange.Invoke (charSkins.characters [currentCaracterIndex]);
 		
