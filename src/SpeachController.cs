@@ -6,7 +6,7 @@ public class SpeachController : MonoBehaviour {
 	public AudioSource speachSource;
 	public AudioClip[] quotes;
 	private int prevQuote;
-	private Vector3  tmpJaw;
+	private Vector3 jawRestPosition;
 
 	private float[] samples;
 
@@ -15,7 +15,7 @@ public class SpeachController : MonoBehaviour {
 	void Start () {
 
 		StartCoroutine(Speak());
-		tmpJaw = transform.localPosition;
+		jawRestPosition = transform.localPosition;
 
 	}
 
@@ -26,11 +26,11 @@ public class SpeachController : MonoBehaviour {
 		float soundData = samples[speachSource.timeSamples * speachSource.clip.channels];
 
 		if (soundData > 0.01){
-            Vector3 jawPosition = new Vector3(tmpJaw.x, tmpJaw.y - 0.1f, tmpJaw.z);
+            Vector3 jawPosition = new Vector3(jawRestPosition.x, jawRestPosition.y - 0.1f, jawRestPosition.z);
 			transform.localPosition = jawPosition;
 			
 		} else {
-			transform.localPosition = tmpJaw;
+			transform.localPosition = jawRestPosition;
 		}
 		
 	}

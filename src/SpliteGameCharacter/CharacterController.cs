@@ -204,7 +204,7 @@ namespace SpliteGameCharacter
             }
         }
 
-        private void UpdateLeftToe()
+        private void UpdateToes()
         {
             // Each foot's toe bends by how far the other foot is from the body, scaled to the
             // curve's input range.
@@ -221,7 +221,7 @@ namespace SpliteGameCharacter
                 return;
             }
 
-            UpdateLeftToe();
+            UpdateToes();
         }
 
         /// <summary>
