@@ -17,7 +17,8 @@ public class CharacterDesaturate : MonoBehaviour {
         Color[] colors = new Color[vertices.Length];
 
         for (int i = 0; i < vertices.Length;)
-        {colors[i] = Color.Lerp(Color.black, Color.black, vertices[i].y);
+        {
+            colors[i] = Color.Lerp(Color.black, Color.black, vertices[i].y);
             i++;
             Debug.Log(i);
         }
